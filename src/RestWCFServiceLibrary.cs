@@ -79,6 +79,11 @@ namespace RestWCFServiceLibrary
 
     public class RestWCFServiceLibrary : IRestWCFServiceLibrary
     {
+        private static string CurrentFolder
+        {
+            get { return Environment.GetEnvironmentVariable("CURRENT_FOLDER") ?? @"C:\Boson\current"; }
+        }
+
         public string XMLData(string id)
         {
             return Data(id);
@@ -92,14 +97,14 @@ namespace RestWCFServiceLibrary
             bool fileexist;
 
 
-            tempFileArray = Directory.GetFiles(@"C:\Boson\current\load", "load??.xml");
+            tempFileArray = Directory.GetFiles(Path.Combine(CurrentFolder, "load"), "load??.xml");
             for (itemp = 1; itemp < 100; itemp++)
             {
                 filename = "load" + itemp.ToString("D2") + ".xml";
                 fileexist = false;
                 foreach (string item in tempFileArray)
                 {
-                    file0 = @"C:\Boson\current\load\" + filename;
+                    file0 = Path.Combine(CurrentFolder, "load", filename);
                     if (file0 == item)
                     {
                         fileexist = true;
@@ -114,11 +119,11 @@ namespace RestWCFServiceLibrary
             }
 
 
-            string output = File.ReadAllText(@"C:\Boson\current\load\load.xml");
+            string output = File.ReadAllText(Path.Combine(CurrentFolder, "load", "load.xml"));
             filename = "load" + itemp.ToString("D2") + ".xml";
             try
             {
-                File.Move(@"C:\Boson\current\load\load.xml", @"C:\Boson\current\load\" + filename);
+                File.Move(Path.Combine(CurrentFolder, "load", "load.xml"), Path.Combine(CurrentFolder, "load", filename));
             }
             catch { }
             return output;
@@ -126,7 +131,7 @@ namespace RestWCFServiceLibrary
 
         public string XMLLoadFileExist ()
         {
-            if (File.Exists(@"C:\Boson\current\load\load.xml"))
+            if (File.Exists(Path.Combine(CurrentFolder, "load", "load.xml")))
                 return "FileExist:true";
             else
                 return "FileExist:false";
@@ -195,14 +200,14 @@ namespace RestWCFServiceLibrary
 
             string[] tempFileArray;
 
-            tempFileArray = Directory.GetFiles(@"C:\Boson\current\unload", "unload??.xml");
+            tempFileArray = Directory.GetFiles(Path.Combine(CurrentFolder, "unload"), "unload??.xml");
             for (itemp = 1; itemp < 100; itemp++)
             {
                 filename = "unload" + itemp.ToString("D2") + ".xml";
                 fileexist = false;
                 foreach (string item in tempFileArray)
                 {
-                    file0 = @"C:\Boson\current\unload\" + filename;
+                    file0 = Path.Combine(CurrentFolder, "unload", filename);
                     if (file0 == item)
                     {
                         fileexist = true;
@@ -218,7 +223,7 @@ namespace RestWCFServiceLibrary
 
             filename = "unload" + itemp.ToString("D2") + ".xml";
 
-            File.WriteAllText(@"C:\Boson\current\unload\" + filename, xmlresp);
+            File.WriteAllText(Path.Combine(CurrentFolder, "unload", filename), xmlresp);
 
             xmlresp = "OK." + itemp.ToString("D2");
 
