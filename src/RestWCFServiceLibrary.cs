@@ -97,14 +97,15 @@ namespace RestWCFServiceLibrary
             bool fileexist;
 
 
-            tempFileArray = Directory.GetFiles(Path.Combine(CurrentFolder, "load"), "load??.xml");
+            string loadFolder = Path.Combine(CurrentFolder, "load");
+            tempFileArray = Directory.GetFiles(loadFolder, "load??.xml");
             for (itemp = 1; itemp < 100; itemp++)
             {
                 filename = "load" + itemp.ToString("D2") + ".xml";
                 fileexist = false;
                 foreach (string item in tempFileArray)
                 {
-                    file0 = Path.Combine(CurrentFolder, "load", filename);
+                    file0 = Path.Combine(loadFolder, filename);
                     if (file0 == item)
                     {
                         fileexist = true;
@@ -119,11 +120,11 @@ namespace RestWCFServiceLibrary
             }
 
 
-            string output = File.ReadAllText(Path.Combine(CurrentFolder, "load", "load.xml"));
+            string output = File.ReadAllText(Path.Combine(loadFolder, "load.xml"));
             filename = "load" + itemp.ToString("D2") + ".xml";
             try
             {
-                File.Move(Path.Combine(CurrentFolder, "load", "load.xml"), Path.Combine(CurrentFolder, "load", filename));
+                File.Move(Path.Combine(loadFolder, "load.xml"), Path.Combine(loadFolder, filename));
             }
             catch { }
             return output;
@@ -200,14 +201,15 @@ namespace RestWCFServiceLibrary
 
             string[] tempFileArray;
 
-            tempFileArray = Directory.GetFiles(Path.Combine(CurrentFolder, "unload"), "unload??.xml");
+            string unloadFolder = Path.Combine(CurrentFolder, "unload");
+            tempFileArray = Directory.GetFiles(unloadFolder, "unload??.xml");
             for (itemp = 1; itemp < 100; itemp++)
             {
                 filename = "unload" + itemp.ToString("D2") + ".xml";
                 fileexist = false;
                 foreach (string item in tempFileArray)
                 {
-                    file0 = Path.Combine(CurrentFolder, "unload", filename);
+                    file0 = Path.Combine(unloadFolder, filename);
                     if (file0 == item)
                     {
                         fileexist = true;
@@ -223,7 +225,7 @@ namespace RestWCFServiceLibrary
 
             filename = "unload" + itemp.ToString("D2") + ".xml";
 
-            File.WriteAllText(Path.Combine(CurrentFolder, "unload", filename), xmlresp);
+            File.WriteAllText(Path.Combine(unloadFolder, filename), xmlresp);
 
             xmlresp = "OK." + itemp.ToString("D2");
 
