@@ -77,6 +77,7 @@ namespace RestWCFServiceLibrary
         }
     }
 
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
     public class RestWCFServiceLibrary : IRestWCFServiceLibrary
     {
         private static string CurrentFolder
@@ -122,11 +123,7 @@ namespace RestWCFServiceLibrary
 
             string output = File.ReadAllText(Path.Combine(loadFolder, "load.xml"));
             filename = "load" + itemp.ToString("D2") + ".xml";
-            try
-            {
-                File.Move(Path.Combine(loadFolder, "load.xml"), Path.Combine(loadFolder, filename));
-            }
-            catch { }
+            File.Move(Path.Combine(loadFolder, "load.xml"), Path.Combine(loadFolder, filename));
             return output;
         }
 
@@ -222,6 +219,9 @@ namespace RestWCFServiceLibrary
 
                 }
             }
+
+            if (itemp == 100)
+                throw new IOException("unload01.xml to unload99.xml are all taken");
 
             filename = "unload" + itemp.ToString("D2") + ".xml";
 

@@ -63,6 +63,12 @@ namespace RestWCFServiceLibrary.Tests
             Assert.Contains("second", Get("XMLLoadFile"));
             Assert.Equal("first", File.ReadAllText(Path.Combine(folder, "load", "load01.xml")));
             Assert.Equal("second", File.ReadAllText(Path.Combine(folder, "load", "load02.xml")));
+            for (int i = 3; i < 100; i++) File.WriteAllText(Path.Combine(folder, "load", "load" + i.ToString("D2") + ".xml"), "");
+            File.WriteAllText(load, "hundredth");
+            Assert.Contains("hundredth", Get("XMLLoadFile"));
+            File.WriteAllText(load, "kept");
+            Assert.Throws<WebException>(() => Get("XMLLoadFile"));
+            Assert.Equal("kept", File.ReadAllText(load));
         }
 
         [Fact]
@@ -72,6 +78,9 @@ namespace RestWCFServiceLibrary.Tests
             Assert.Contains("<Response>OK.02</Response>", Post("XMLPostUnLoadFile", "<XmlRequestData><xmldoc>{b}2{/b}</xmldoc></XmlRequestData>"));
             Assert.Equal("<a>1</a>", File.ReadAllText(Path.Combine(folder, "unload", "unload01.xml")));
             Assert.Equal("<b>2</b>", File.ReadAllText(Path.Combine(folder, "unload", "unload02.xml")));
+            for (int i = 3; i < 100; i++) File.WriteAllText(Path.Combine(folder, "unload", "unload" + i.ToString("D2") + ".xml"), "");
+            Assert.Throws<WebException>(() => Post("XMLPostUnLoadFile", "<XmlRequestData><xmldoc>{c}3{/c}</xmldoc></XmlRequestData>"));
+            Assert.False(File.Exists(Path.Combine(folder, "unload", "unload100.xml")));
         }
     }
 
