@@ -160,8 +160,7 @@ namespace RestWCFServiceLibrary
 
             routeList.Add(objroute);
             routeList.Add(objroute1);
-            DataContractJsonSerializer oSerializer = null;
-            oSerializer = new DataContractJsonSerializer(typeof(List<clsRoute>));
+            DataContractJsonSerializer oSerializer = new DataContractJsonSerializer(typeof(List<clsRoute>));
             var ms = new MemoryStream();
             oSerializer.WriteObject(ms, routeList);
             ms.Position = 0;
